@@ -1,5 +1,6 @@
 #!/usr/bin/env bash
-# Starts what the library's jobs need on this machine, and waits until each answers:
+# Installs (as root, when they are missing) and starts what the library's jobs need on this
+# machine, and waits until each answers:
 # - MariaDB (Debian's mariadb-server), with the database commonfunctions newly made from sql/ and
 #   tests/testdata.sql, for the user common (password common);
 # - the SQL Server stand-in stubs/TdsStandIn on 127.0.0.1:1433, handing each procedure call on to
@@ -17,6 +18,12 @@ wait_for() {
     echo "$2 does not answer on port $1; see $run/$2.log" >&2
     return 1
 }
+
+packages="mono-complete mariadb-server python3-aiosmtpd"
+if ! dpkg -s $packages > /dev/null 2>&1; then
+    apt-get update
+    DEBIAN_FRONTEND=noninteractive apt-get install -y $packages
+fi
 
 mysqladmin ping > /dev/null 2>&1 || service mariadb start
 mysql <<'SQL'
