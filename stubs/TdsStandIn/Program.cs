@@ -182,7 +182,7 @@ class TdsSession
             MySqlCommandBuilder.DeriveParameters(command);
             foreach (MySqlParameter parameter in command.Parameters)
             {
-                var match = sent.FirstOrDefault(p => string.Equals(p.Name.TrimStart('@'), parameter.ParameterName.TrimStart('@'), StringComparison.OrdinalIgnoreCase));
+                var match = sent.FirstOrDefault(p => SameName(p.Name, parameter.ParameterName));
                 parameter.Value = match.Name == null ? DBNull.Value : match.Value;
             }
             using (var reader = command.ExecuteReader())
@@ -197,7 +197,7 @@ class TdsSession
             for (int i = 0; i < sent.Count; i++)
             {
                 if (!sent[i].Output) continue;
-                var parameter = command.Parameters.Cast<MySqlParameter>().FirstOrDefault(p => string.Equals(p.ParameterName.TrimStart('@'), sent[i].Name.TrimStart('@'), StringComparison.OrdinalIgnoreCase));
+                var parameter = command.Parameters.Cast<MySqlParameter>().FirstOrDefault(p => SameName(p.ParameterName, sent[i].Name));
                 tokens.Byte(0xAC);
                 tokens.UShort((ushort)i);
                 tokens.Bytes(Tokens.BVarChar(sent[i].Name));
@@ -214,6 +214,8 @@ class TdsSession
         }
         return tokens.ToArray();
     }
+
+    static bool SameName(string a, string b) => string.Equals(a.TrimStart('@'), b.TrimStart('@'), StringComparison.OrdinalIgnoreCase);
 
     /// <summary>One result set: COLMETADATA, a ROW for each row and DONEINPROC with the count.</summary>
     static void Results(MySqlDataReader reader, Tokens tokens)
