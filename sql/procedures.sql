@@ -46,8 +46,7 @@ CREATE PROCEDURE PrcFetchTableWithDoubleCondition(IN TableName VARCHAR(50), IN F
 
 -- An "IN clause" is one comma-separated list of values, such as IN,US.
 CREATE PROCEDURE PrcFetchDatasetWithINClause(IN TableName VARCHAR(50), IN ColName VARCHAR(50), IN InClause VARCHAR(200))
-    EXECUTE IMMEDIATE CONCAT('SELECT * FROM `', TableName, '` WHERE FIND_IN_SET(`', ColName, '`, ?)')
-        USING InClause
+    CALL PrcFetchDatasetWithINClause2(TableName, ColName, InClause)
 //
 
 CREATE PROCEDURE PrcFetchDatasetWithINClause2(IN TableName VARCHAR(50), IN ColName VARCHAR(50), IN InClause VARCHAR(1000))
@@ -74,8 +73,7 @@ CREATE PROCEDURE PrcPopulateDatasetWithINClause(IN TextFieldName VARCHAR(50), IN
 
 CREATE PROCEDURE PrcFillCheckBoxListWithINClause(IN DataColName VARCHAR(50), IN ValueColName VARCHAR(50), IN TableName VARCHAR(50),
     IN ColName VARCHAR(50), IN InClause VARCHAR(200))
-    EXECUTE IMMEDIATE CONCAT('SELECT `', DataColName, '`, `', ValueColName, '` FROM `', TableName, '` WHERE FIND_IN_SET(`', ColName, '`, ?)')
-        USING InClause
+    CALL PrcPopulateDatasetWithINClause(DataColName, ValueColName, TableName, ColName, InClause)
 //
 
 -- Rows whose field contains Criteria; only those of CountryCode when one is given.
@@ -120,7 +118,7 @@ CREATE PROCEDURE PrcPopulateRecords(IN TableName VARCHAR(50), IN DataTextField V
 //
 
 CREATE PROCEDURE PrcPopulateAllRecords(IN TableName VARCHAR(50), IN DataTextField VARCHAR(50), IN DataValueField VARCHAR(50))
-    EXECUTE IMMEDIATE CONCAT('SELECT `', DataTextField, '`, `', DataValueField, '` FROM `', TableName, '`')
+    CALL PrcPopulateCheckBoxList(TableName, DataTextField, DataValueField)
 //
 
 CREATE PROCEDURE PrcPopulateRecordsWithCondition(IN TableName VARCHAR(50), IN DataTextField VARCHAR(50), IN DataValueField VARCHAR(50),
@@ -147,8 +145,7 @@ CREATE PROCEDURE PrcPopulateRadioButtonListExceptAdmin(IN TableName VARCHAR(50),
 
 CREATE PROCEDURE PrcPopulateCheckBoxListWithCondition(IN TableName VARCHAR(50), IN DataTextField VARCHAR(50), IN DataValueField VARCHAR(50),
     IN ColName VARCHAR(50), IN ColValue VARCHAR(50))
-    EXECUTE IMMEDIATE CONCAT('SELECT `', DataTextField, '`, `', DataValueField, '` FROM `', TableName, '` WHERE `', ColName, '` = ?')
-        USING ColValue
+    CALL PrcPopulateRecordsWithCondition(TableName, DataTextField, DataValueField, ColName, ColValue)
 //
 
 -- The ToolTip column comes back as ZoneText, the name the methods read each item's Title from.
