@@ -111,7 +111,7 @@ class TdsSession
         byte[][] options = { new byte[] { 11, 0, 0, 0, 0, 0 }, new byte[] { 0x02 }, new byte[] { 0x00 }, null, new byte[] { 0x00 } };
         var head = new List<byte>();
         var data = new List<byte>();
-        int offset = 4 * 5 + 1;
+        int offset = options.Count(option => option != null) * 5 + 1;
         for (byte token = 0; token < options.Length; token++)
         {
             if (options[token] == null) continue;
