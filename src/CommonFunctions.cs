@@ -75,7 +75,7 @@ namespace Common
             try
             {
                 sdaFetchRecords.SelectCommand.CommandType = CommandType.StoredProcedure;
-                sdaFetchRecords.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim().ToString();
+                sdaFetchRecords.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
                 sdaFetchRecords.SelectCommand.Parameters.Add("@ColName1", System.Data.SqlDbType.VarChar, 50).Value = ColName1.Trim();
                 sdaFetchRecords.SelectCommand.Parameters.Add("@ColVal1", System.Data.SqlDbType.VarChar, 200).Value = ColVal1.Trim();
                 sdaFetchRecords.SelectCommand.Parameters.Add("@InColName", System.Data.SqlDbType.VarChar, 50).Value = InColName.Trim();
@@ -171,7 +171,7 @@ namespace Common
             {
                 sdaSeach.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaSeach.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
-                sdaSeach.SelectCommand.Parameters.Add("@FieldName", System.Data.SqlDbType.VarChar, 50).Value = strFieldName.Trim().ToString();
+                sdaSeach.SelectCommand.Parameters.Add("@FieldName", System.Data.SqlDbType.VarChar, 50).Value = strFieldName.Trim();
                 sdaSeach.SelectCommand.Parameters.Add("@Criteria", System.Data.SqlDbType.VarChar, 50).Value = strCriteria.Trim();
                 // @CountryCode is sent only when a non-empty code is given, so the procedure's
                 // default applies otherwise. A null code passes this test and then throws on
@@ -218,16 +218,16 @@ namespace Common
                             // cleared first. Otherwise each Add would append a second copy of
                             // every name.
                             cmd.Parameters.Clear();
-                            cmd.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim().ToString();
-                            cmd.Parameters.Add("@FieldName1", System.Data.SqlDbType.VarChar, 50).Value = strFieldName1.Trim().ToString();
-                            cmd.Parameters.Add("@CodeValue1", System.Data.SqlDbType.VarChar, 50).Value = arrCodes[i].Trim().ToString();
+                            cmd.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
+                            cmd.Parameters.Add("@FieldName1", System.Data.SqlDbType.VarChar, 50).Value = strFieldName1.Trim();
+                            cmd.Parameters.Add("@CodeValue1", System.Data.SqlDbType.VarChar, 50).Value = arrCodes[i].Trim();
                             // When strFieldName2 is empty, the second condition is not sent at all
                             // and strCodeValue2 is ignored. The procedure then runs with its own
                             // defaults for those parameters.
                             if (strFieldName2 != "")
                             {
-                                cmd.Parameters.Add("@FieldName2", System.Data.SqlDbType.VarChar, 50).Value = strFieldName2.Trim().ToString();
-                                cmd.Parameters.Add("@CodeValue2", System.Data.SqlDbType.VarChar, 50).Value = strCodeValue2.Trim().ToString();
+                                cmd.Parameters.Add("@FieldName2", System.Data.SqlDbType.VarChar, 50).Value = strFieldName2.Trim();
+                                cmd.Parameters.Add("@CodeValue2", System.Data.SqlDbType.VarChar, 50).Value = strCodeValue2.Trim();
                             }
                             cmd.Connection.Open();
                             cmd.ExecuteNonQuery();
@@ -404,7 +404,7 @@ namespace Common
             {
                 sdaPopulateCheckBoxList.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataValueField", System.Data.SqlDbType.VarChar, 50).Value = strDataValueField.Trim();
 
                 dstPopulateCheckBoxList.Clear();
@@ -432,7 +432,7 @@ namespace Common
             {
                 sdaPopulateCheckBoxList.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataValueField", System.Data.SqlDbType.VarChar, 50).Value = strDataValueField.Trim();
 
                 dstPopulateCheckBoxList.Clear();
@@ -465,7 +465,7 @@ namespace Common
             {
                 sdaPopulateCheckBoxList.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataValueField", System.Data.SqlDbType.VarChar, 50).Value = strDataValueField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ToolTip", System.Data.SqlDbType.VarChar, 50).Value = strToolTip.Trim();
 
@@ -503,7 +503,7 @@ namespace Common
             {
                 sdaPopulateCheckBoxList.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataValueField", System.Data.SqlDbType.VarChar, 50).Value = strDataValueField.Trim();
 
                 dstPopulateCheckBoxList.Clear();
@@ -534,9 +534,9 @@ namespace Common
             {
                 sdaPopulateCheckBoxList.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataValueField", System.Data.SqlDbType.VarChar, 50).Value = strDataValueField.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColValue", System.Data.SqlDbType.VarChar, 50).Value = strColValue.Trim();
 
                 dstPopulateCheckBoxList.Clear();
@@ -567,10 +567,10 @@ namespace Common
             {
                 sdaPopulateCheckBoxList.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataValueField", System.Data.SqlDbType.VarChar, 50).Value = strDataValueField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ToolTip", System.Data.SqlDbType.VarChar, 50).Value = strToolTip.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColValue", System.Data.SqlDbType.VarChar, 50).Value = strColValue.Trim();
 
                 dstPopulateCheckBoxList.Clear();
@@ -605,10 +605,10 @@ namespace Common
             {
                 sdaPopulateCheckBoxList.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataTextField", System.Data.SqlDbType.VarChar, 50).Value = strDataTextField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@DataValueField", System.Data.SqlDbType.VarChar, 50).Value = strDataValueField.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ToolTip", System.Data.SqlDbType.VarChar, 50).Value = strToolTip.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColValue", System.Data.SqlDbType.VarChar, 50).Value = strColValue.Trim();
 
                 dstPopulateCheckBoxList.Clear();
@@ -639,7 +639,7 @@ namespace Common
             {
                 sdaPopulateCheckBoxList.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@SelectColName", System.Data.SqlDbType.VarChar, 50).Value = strSelectColName.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@InClause", System.Data.SqlDbType.VarChar, 200).Value = strInClause.Trim();
 
@@ -665,7 +665,7 @@ namespace Common
                 sdaPopulateCheckBoxList.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TextFieldName", System.Data.SqlDbType.VarChar, 50).Value = strTextFieldName.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ValueFieldName", System.Data.SqlDbType.VarChar, 50).Value = strValueFieldName.Trim();
-                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim().ToString();
+                sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim();
                 sdaPopulateCheckBoxList.SelectCommand.Parameters.Add("@InClause", System.Data.SqlDbType.VarChar, 500).Value = strInClause.Trim();
 
@@ -689,7 +689,7 @@ namespace Common
             try
             {
                 sdaFetchRecords.SelectCommand.CommandType = CommandType.StoredProcedure;
-                sdaFetchRecords.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim().ToString();
+                sdaFetchRecords.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
                 sdaFetchRecords.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim();
                 sdaFetchRecords.SelectCommand.Parameters.Add("@InClause", System.Data.SqlDbType.VarChar, 200).Value = strInClause.Trim();
 
@@ -712,7 +712,7 @@ namespace Common
             try
             {
                 sdaFetchRecords.SelectCommand.CommandType = CommandType.StoredProcedure;
-                sdaFetchRecords.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim().ToString();
+                sdaFetchRecords.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
                 sdaFetchRecords.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim();
                 sdaFetchRecords.SelectCommand.Parameters.Add("@InClause", System.Data.SqlDbType.VarChar, 1000).Value = strInClause.Trim();
 
@@ -743,7 +743,7 @@ namespace Common
                 sdaFetchColumns.SelectCommand.CommandType = CommandType.StoredProcedure;
                 sdaFetchColumns.SelectCommand.Parameters.Add("@DataColName", System.Data.SqlDbType.VarChar, 50).Value = strDataColName.Trim();
                 sdaFetchColumns.SelectCommand.Parameters.Add("@ValueColName", System.Data.SqlDbType.VarChar, 50).Value = strValueColName.Trim();
-                sdaFetchColumns.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim().ToString();
+                sdaFetchColumns.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
                 sdaFetchColumns.SelectCommand.Parameters.Add("@ColName", System.Data.SqlDbType.VarChar, 50).Value = strColName.Trim();
                 sdaFetchColumns.SelectCommand.Parameters.Add("@InClause", System.Data.SqlDbType.VarChar, 200).Value = strInClause.Trim();
 
