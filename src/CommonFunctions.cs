@@ -987,15 +987,11 @@ namespace Common
                     // ToString() throws on null, a malformed From or To address, and an SMTP
                     // error.
                     string smtp = ConfigurationSettings.AppSettings.Get("smtp").ToString();
-                    string sEmailFrom = From;
-                    string sEmailTo = To;
-                    string sSubject = Subject;
-                    string sBody = Body;
                     System.Net.Mail.MailMessage objMessage = new System.Net.Mail.MailMessage();
-                    objMessage.From = new System.Net.Mail.MailAddress(sEmailFrom);
-                    objMessage.To.Add(new System.Net.Mail.MailAddress(sEmailTo));
-                    objMessage.Subject = sSubject;
-                    objMessage.Body = sBody;
+                    objMessage.From = new System.Net.Mail.MailAddress(From);
+                    objMessage.To.Add(new System.Net.Mail.MailAddress(To));
+                    objMessage.Subject = Subject;
+                    objMessage.Body = Body;
                     // The body is encoded as ASCII, so characters outside that range do not arrive
                     // as typed. With IsBodyHtml set, markup in Body is rendered and plain text is
                     // shown as-is.
