@@ -162,30 +162,30 @@ namespace Common
         /// </summary>
         public DataSet SearchAdministration(string strTableName, string strFieldName, string strCriteria, string strCountryCode)
         {
-            DataSet dstSeach = new DataSet();
+            DataSet dstSearch = new DataSet();
             System.Data.SqlClient.SqlConnection connection = DatabaseEngine.DBConnection.OpenConnection();
 
-            System.Data.SqlClient.SqlDataAdapter sdaSeach = new System.Data.SqlClient.SqlDataAdapter("PrcSearchAdministration", connection);
+            System.Data.SqlClient.SqlDataAdapter sdaSearch = new System.Data.SqlClient.SqlDataAdapter("PrcSearchAdministration", connection);
 
             try
             {
-                sdaSeach.SelectCommand.CommandType = CommandType.StoredProcedure;
-                sdaSeach.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
-                sdaSeach.SelectCommand.Parameters.Add("@FieldName", System.Data.SqlDbType.VarChar, 50).Value = strFieldName.Trim();
-                sdaSeach.SelectCommand.Parameters.Add("@Criteria", System.Data.SqlDbType.VarChar, 50).Value = strCriteria.Trim();
+                sdaSearch.SelectCommand.CommandType = CommandType.StoredProcedure;
+                sdaSearch.SelectCommand.Parameters.Add("@TableName", System.Data.SqlDbType.VarChar, 50).Value = strTableName.Trim();
+                sdaSearch.SelectCommand.Parameters.Add("@FieldName", System.Data.SqlDbType.VarChar, 50).Value = strFieldName.Trim();
+                sdaSearch.SelectCommand.Parameters.Add("@Criteria", System.Data.SqlDbType.VarChar, 50).Value = strCriteria.Trim();
                 // @CountryCode is sent only when a non-empty code is given, so the procedure's
                 // default applies otherwise. A null code passes this test and then throws on
                 // Trim(), which ends the search with an empty result.
-                if (strCountryCode != "") sdaSeach.SelectCommand.Parameters.Add("@CountryCode", System.Data.SqlDbType.VarChar, 20).Value = strCountryCode.Trim();
+                if (strCountryCode != "") sdaSearch.SelectCommand.Parameters.Add("@CountryCode", System.Data.SqlDbType.VarChar, 20).Value = strCountryCode.Trim();
 
-                dstSeach.Clear();
-                sdaSeach.Fill(dstSeach, "SearchAdministration");
+                dstSearch.Clear();
+                sdaSearch.Fill(dstSearch, "SearchAdministration");
             }
             catch (Exception)
             {
                 if (connection.State == System.Data.ConnectionState.Open) connection.Close();
             }
-            return dstSeach;
+            return dstSearch;
         }
 
         /// <summary>
