@@ -14,12 +14,6 @@ namespace Common
 
     public class CommonFunctions
     {
-        /// <summary>
-        /// The populate methods each declare a local reader with this same name, so they never read
-        /// or write this field.
-        /// </summary>
-        private static System.Data.SqlClient.SqlDataReader sdrPopulateRecords;
-
         #region Auto Generation of Codes
 
         /// <summary>
